@@ -83,7 +83,7 @@ namespace NetworkDriveWizard{
 			this.labelInfo.Text = "Netzlaufwerk Wizard\n\nAufruf: NetworkDriveWizard.exe [/id:<ID>] [/firstunmap] [/samedrive]\n\n" +
 				"/id:<ID>\tverbindet nur das Laufwerk mit dieser ID und beendet sich\n" +
 				"/firstunmap\ttrennt jedes Laufwerk, bevor es verbunden wird\n" +
-				"/samedrive\tliest die Datenbank aus dem Arbeitsverzeichnis";
+				"/samedrive\tliest die Datenbank aus dem Programmverzeichnis";
 			// 
 			// Form1
 			// 

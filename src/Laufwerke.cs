@@ -65,9 +65,7 @@ namespace NetworkDriveWizard{
 
 			if(p.samedrive)
 			{
-				// A bare file name, so the file is resolved against the current working directory
-				// rather than the executable's folder.
-				databaseFile = System.IO.Path.GetFileName(Application.ExecutablePath) + ".Database.xml";
+				databaseFile = Application.ExecutablePath + ".Database.xml";
 			}else
 			{
 				// Per-user path: ApplicationData\CompanyName\ProductName\<exe name>.Database.xml,

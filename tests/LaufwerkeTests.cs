@@ -12,7 +12,7 @@ namespace NetworkDriveWizard.Tests
 	public class LaufwerkeTests : IDisposable
 	{
 		readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-		readonly string databaseFile = Path.GetFileName(Application.ExecutablePath) + ".Database.xml";
+		readonly string databaseFile = Application.ExecutablePath + ".Database.xml";
 		readonly Form1 parameters = new Form1(new string[0]);
 		Form1 form;
 		Laufwerke window;
@@ -30,6 +30,7 @@ namespace NetworkDriveWizard.Tests
 			form?.Dispose();
 			Environment.CurrentDirectory = Path.GetTempPath();
 			Directory.Delete(folder, true);
+			File.Delete(databaseFile);
 		}
 
 		static T Field<T>(object owner, string name)
@@ -60,7 +61,7 @@ namespace NetworkDriveWizard.Tests
 			data.WriteXml(databaseFile);
 		}
 
-		// Starts the program as Main does; the drives are read from the working directory.
+		// Starts the program as Main does, from another working directory than the program's folder.
 		Laufwerke Start(params string[] args)
 		{
 			form = new Form1(args.Concat(new[] { "/samedrive" }).ToArray());
@@ -167,7 +168,7 @@ namespace NetworkDriveWizard.Tests
 		}
 
 		[Fact]
-		public void SamedriveReadsTheDatabaseFromTheWorkingDirectory()
+		public void SamedriveReadsTheDatabaseBesideTheProgram()
 		{
 			WriteDatabase(new object[] { "X:", @"\\srv\x", false, false, "" });
 			Start();
