@@ -717,7 +717,7 @@ namespace NetworkDriveWizard{
 			{
 				// DataView.Find searches the sort key, so the sort must be on ID before the call.
 				dataView.Sort = "ID";
-				this.BindingContext[objDrives,"Laufwerke"].RemoveAt(
+				dataView.Delete(
 					dataView.Find((string)listviewitem.SubItems[0].Text));
 
 				// The file is written and the list rebuilt after every single removal.

@@ -50,13 +50,13 @@ namespace NetworkDriveWizard.Tests
 				parameters.passwordIterations, parameters.initVector, parameters.keySize);
 		}
 
-		// Each drive: lokal, share, onstart, wishstart, tostart; the user is "user" and the password "pw" + lokal.
+		// Each drive: lokal, share, onstart, wishstart, tostart and maybe its ID; the user is "user" and the password "pw" + lokal.
 		void WriteDatabase(params object[][] drives)
 		{
 			Drives data = new Drives();
 			foreach (object[] d in drives)
 			{
-				data.Laufwerke.Rows.Add(null, d[0], d[1], "user", Encrypt("pw" + d[0]), false, d[2], d[4], d[3]);
+				data.Laufwerke.Rows.Add(d.Length > 5 ? d[5] : null, d[0], d[1], "user", Encrypt("pw" + d[0]), false, d[2], d[4], d[3]);
 			}
 			data.WriteXml(databaseFile);
 		}
@@ -227,8 +227,9 @@ namespace NetworkDriveWizard.Tests
 		[Fact]
 		public void DialogAddsEditsAndMenuDeletesDrives()
 		{
-			WriteDatabase(new object[] { "X:", @"\\srv\x", false, false, "" },
-				new object[] { "Y:", @"\\srv\y", false, false, "" });
+			// Rows out of ID order, as in an edited file.
+			WriteDatabase(new object[] { "Y:", @"\\srv\y", false, false, "", 2 },
+				new object[] { "X:", @"\\srv\x", false, false, "", 1 });
 			Start();
 			InDialog("menuItem16", d =>
 			{
