@@ -167,10 +167,10 @@ namespace NetworkDriveWizard{
 							{
 								parent.trennen(row["lokal"].ToString());
 							}
-							verbinde((string)row["lokal"].ToString(),
-								(string)row["share"].ToString(),
-								(string)row["username"].ToString(),
-								(string)row["password"].ToString(),
+							verbinde(row["lokal"].ToString(),
+								row["share"].ToString(),
+								row["username"].ToString(),
+								row["password"].ToString(),
 								(bool)row["persistent"]);
 							// parent is closed before the optional program is started.
 							parent.Close();
@@ -182,7 +182,7 @@ namespace NetworkDriveWizard{
 								{
 									// Errors from starting the program are ignored, so a bad path
 									// does not stop the remaining rows.
-									System.Diagnostics.Process.Start((string)row["tostart"].ToString());
+									System.Diagnostics.Process.Start(row["tostart"].ToString());
 								}
 								catch
 								{
@@ -201,16 +201,16 @@ namespace NetworkDriveWizard{
 							{
 								parent.trennen(row["lokal"].ToString());
 							}
-							verbinde((string)row["lokal"].ToString(),
-								(string)row["share"].ToString(),
-								(string)row["username"].ToString(),
-								(string)row["password"].ToString(),
+							verbinde(row["lokal"].ToString(),
+								row["share"].ToString(),
+								row["username"].ToString(),
+								row["password"].ToString(),
 								(bool)row["persistent"]);
 							if(bool.Parse(row["wishstart"].ToString()))
 							{
 								try
 								{
-									System.Diagnostics.Process.Start((string)row["tostart"].ToString());
+									System.Diagnostics.Process.Start(row["tostart"].ToString());
 								}
 								catch
 								{
@@ -585,10 +585,10 @@ namespace NetworkDriveWizard{
 			ListView.SelectedListViewItemCollection selectedItems = this.listViewDrives.SelectedItems;
 			foreach (ListViewItem listviewitem in selectedItems) 
 			{
-					verbinde((string)listviewitem.SubItems[1].Text,
-						(string)listviewitem.SubItems[2].Text,
-						(string)listviewitem.SubItems[3].Text,
-						(string)listviewitem.SubItems[4].Text,
+					verbinde(listviewitem.SubItems[1].Text,
+						listviewitem.SubItems[2].Text,
+						listviewitem.SubItems[3].Text,
+						listviewitem.SubItems[4].Text,
 						bool.Parse(listviewitem.SubItems[5].Text));
 				// Only this action and the startup path run the optional program. menuItem12 and
 				// menuItem11 never do.
@@ -596,7 +596,7 @@ namespace NetworkDriveWizard{
 				{
 					try
 					{
-						System.Diagnostics.Process.Start((string)listviewitem.SubItems[7].Text);
+						System.Diagnostics.Process.Start(listviewitem.SubItems[7].Text);
 					}
 					catch
 					{
@@ -614,7 +614,7 @@ namespace NetworkDriveWizard{
 			this.WindowState = System.Windows.Forms.FormWindowState.Normal; 
 
 			// Bring this window to the foreground. 
-			SetForegroundWindow((IntPtr)this.Handle); 
+			SetForegroundWindow(this.Handle); 
 
 		}
 	
@@ -643,7 +643,7 @@ namespace NetworkDriveWizard{
 			ListView.SelectedListViewItemCollection selectedItems = this.listViewDrives.SelectedItems;
 			foreach (ListViewItem listviewitem in selectedItems) 
 			{
-				parent.trennen((string)listviewitem.SubItems[1].Text);
+				parent.trennen(listviewitem.SubItems[1].Text);
 			}
 		}
 
@@ -652,10 +652,10 @@ namespace NetworkDriveWizard{
 			ListView.SelectedListViewItemCollection selectedItems = this.listViewDrives.SelectedItems;
 			foreach (ListViewItem listviewitem in selectedItems) 
 			{
-				verbinde((string)listviewitem.SubItems[1].Text,
-					(string)listviewitem.SubItems[2].Text,
-					(string)listviewitem.SubItems[3].Text,
-					(string)listviewitem.SubItems[4].Text,
+				verbinde(listviewitem.SubItems[1].Text,
+					listviewitem.SubItems[2].Text,
+					listviewitem.SubItems[3].Text,
+					listviewitem.SubItems[4].Text,
 					bool.Parse(listviewitem.SubItems[5].Text));
 			}
 		}
@@ -685,11 +685,11 @@ namespace NetworkDriveWizard{
 			foreach (ListViewItem listviewitem in selectedItems) 
 			{
 				// Disconnect and reconnect, without running the program.
-				parent.trennen((string)listviewitem.SubItems[1].Text);
-				verbinde((string)listviewitem.SubItems[1].Text,
-					(string)listviewitem.SubItems[2].Text,
-					(string)listviewitem.SubItems[3].Text,
-					(string)listviewitem.SubItems[4].Text,
+				parent.trennen(listviewitem.SubItems[1].Text);
+				verbinde(listviewitem.SubItems[1].Text,
+					listviewitem.SubItems[2].Text,
+					listviewitem.SubItems[3].Text,
+					listviewitem.SubItems[4].Text,
 					bool.Parse(listviewitem.SubItems[5].Text));
 			}		
 		}
@@ -718,7 +718,7 @@ namespace NetworkDriveWizard{
 				// DataView.Find searches the sort key, so the sort must be on ID before the call.
 				dataView.Sort = "ID";
 				dataView.Delete(
-					dataView.Find((string)listviewitem.SubItems[0].Text));
+					dataView.Find(listviewitem.SubItems[0].Text));
 
 				// The file is written and the list rebuilt after every single removal.
 				objDrives.WriteXml(databaseFile);
@@ -748,7 +748,7 @@ namespace NetworkDriveWizard{
 				ListViewItem listviewitem = selectedItems[0];
 				dataView.Sort = "ID";
 				// The manager receives the row's position in the ID-sorted view.
-				manager _manager = new manager(this,dataView.Find((string)listviewitem.SubItems[0].Text));
+				manager _manager = new manager(this,dataView.Find(listviewitem.SubItems[0].Text));
 				_manager.ShowDialog();
 				if(System.IO.File.Exists(databaseFile)==true)
 				{
