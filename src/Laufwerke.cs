@@ -582,8 +582,7 @@ namespace NetworkDriveWizard{
 			// Sub-item order follows refreshDrives: 0 ID, 1 drive, 2 share, 3 user, 4 encrypted
 			// password, 5 persistent, 6 onstart, 7 program, 8 wishstart. Columns 7 and 8 have
 			// width 0, so they are hidden.
-			ListView.SelectedListViewItemCollection selectedItems = this.listViewDrives.SelectedItems;
-			foreach (ListViewItem listviewitem in selectedItems) 
+			foreach (ListViewItem listviewitem in this.listViewDrives.SelectedItems) 
 			{
 					verbinde(listviewitem.SubItems[1].Text,
 						listviewitem.SubItems[2].Text,
@@ -640,8 +639,7 @@ namespace NetworkDriveWizard{
 
 		private void menuItem9_Click(object sender, System.EventArgs e)
 		{
-			ListView.SelectedListViewItemCollection selectedItems = this.listViewDrives.SelectedItems;
-			foreach (ListViewItem listviewitem in selectedItems) 
+			foreach (ListViewItem listviewitem in this.listViewDrives.SelectedItems) 
 			{
 				parent.trennen(listviewitem.SubItems[1].Text);
 			}
@@ -649,8 +647,7 @@ namespace NetworkDriveWizard{
 
 		private void menuItem12_Click(object sender, System.EventArgs e)
 		{
-			ListView.SelectedListViewItemCollection selectedItems = this.listViewDrives.SelectedItems;
-			foreach (ListViewItem listviewitem in selectedItems) 
+			foreach (ListViewItem listviewitem in this.listViewDrives.SelectedItems) 
 			{
 				verbinde(listviewitem.SubItems[1].Text,
 					listviewitem.SubItems[2].Text,
@@ -681,8 +678,7 @@ namespace NetworkDriveWizard{
 
 		private void menuItem11_Click(object sender, System.EventArgs e)
 		{
-			ListView.SelectedListViewItemCollection selectedItems = this.listViewDrives.SelectedItems;
-			foreach (ListViewItem listviewitem in selectedItems) 
+			foreach (ListViewItem listviewitem in this.listViewDrives.SelectedItems) 
 			{
 				// Disconnect and reconnect, without running the program.
 				parent.trennen(listviewitem.SubItems[1].Text);
@@ -712,8 +708,7 @@ namespace NetworkDriveWizard{
 
 		private void menuItem17_Click(object sender, System.EventArgs e)
 		{
-			ListView.SelectedListViewItemCollection selectedItems = this.listViewDrives.SelectedItems;
-			foreach (ListViewItem listviewitem in selectedItems) 
+			foreach (ListViewItem listviewitem in this.listViewDrives.SelectedItems) 
 			{
 				// DataView.Find searches the sort key, so the sort must be on ID before the call.
 				dataView.Sort = "ID";
@@ -744,8 +739,7 @@ namespace NetworkDriveWizard{
 		{
 			if(this.listViewDrives.SelectedIndices.Count>0)
 			{
-				ListView.SelectedListViewItemCollection selectedItems = this.listViewDrives.SelectedItems;
-				ListViewItem listviewitem = selectedItems[0];
+				ListViewItem listviewitem = this.listViewDrives.SelectedItems[0];
 				dataView.Sort = "ID";
 				// The manager receives the row's position in the ID-sorted view.
 				manager _manager = new manager(this,dataView.Find(listviewitem.SubItems[0].Text));
