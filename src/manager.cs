@@ -52,13 +52,13 @@ namespace NetworkDriveWizard{
 			zeigen(position);
 		}
 
-		private void zeigen(int neu)
+		private void zeigen(int ziel)
 		{
 			DataRow[] rows = objDrives.Laufwerke.Select("", "ID");
-			if(neu >= 0 && neu < rows.Length)
+			if(ziel >= 0 && ziel < rows.Length)
 			{
-				position = neu;
-				row = rows[neu];
+				position = ziel;
+				row = rows[ziel];
 			}else if(row != null)
 			{
 				// Nothing to page to.
